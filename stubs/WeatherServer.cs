@@ -19,7 +19,7 @@ namespace WeatherStandIn
         public WeatherServer(int port)
         {
             // names (comma separated), temp_C, humidity, English text, Chinese text, latitude, longitude
-            string data = Path.Combine(Path.GetDirectoryName(typeof(WeatherServer).Assembly.Location), "weather-cities.txt");
+            string data = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "weather-cities.txt");
             foreach (string line in File.ReadAllLines(data))
             {
                 string[] fields = line.Split('\t');
