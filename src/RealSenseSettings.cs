@@ -37,7 +37,10 @@ namespace RimTuberRealSense
             return new Dictionary<string, string>
             {
                 { "1/1", "New Year's Day" }, { "2/14", "Valentine's Day" }, { "3/17", "St. Patrick's Day" },
-                { "10/31", "Halloween" }, { "11/27", "Thanksgiving" }, { "12/25", "Christmas" },
+                { "10/31", "Halloween" },
+                // Thanksgiving falls on the fourth Thursday of November
+                { "11/" + (22 + (11 - (int)new System.DateTime(System.DateTime.Now.Year, 11, 1).DayOfWeek) % 7), "Thanksgiving" },
+                { "12/25", "Christmas" },
             };
         }
 
