@@ -195,13 +195,13 @@ namespace RimTuberRealSense
             bool isCN = LanguageDatabase.activeLanguage.FriendlyNameEnglish.Contains("Chinese");
 
             ls.Begin(viewRect);
-            ls.Label($"<b>{"RimTuberRS_Title".Translate()}</b>", -1, null);
+            ls.Label($"<b>{"RimTuberRS_Title".Translate()}</b>");
             // Text.Font and GUI.color are global IMGUI state, so each block that changes them
             // restores Small and white afterwards; otherwise every later widget would be drawn
             // tiny or tinted.
             Text.Font = GameFont.Tiny;
             GUI.color = new Color(0.7f, 0.7f, 0.7f);
-            ls.Label("RimTuberRS_Privacy".Translate(), -1, null);
+            ls.Label("RimTuberRS_Privacy".Translate());
             GUI.color = Color.white;
             Text.Font = GameFont.Small;
 
@@ -211,7 +211,7 @@ namespace RimTuberRealSense
             ls.CheckboxLabeled("RimTuberRS_WeatherEnabled".Translate(), ref RealSenseSettings.WeatherEnabled);
             if (RealSenseSettings.WeatherEnabled)
             {
-                ls.Label("RimTuberRS_CityName".Translate(), -1, null);
+                ls.Label("RimTuberRS_CityName".Translate());
                 Rect cityRect = ls.GetRect(28);
                 cityRect.width = 200;
                 // Limited to 20 characters; a null value is shown as empty.
@@ -257,9 +257,9 @@ namespace RimTuberRealSense
             ls.CheckboxLabeled("RimTuberRS_HolidaysEnabled".Translate(), ref RealSenseSettings.HolidaysEnabled);
             if (RealSenseSettings.HolidaysEnabled)
             {
-                ls.Label("RimTuberRS_CustomHolidays".Translate(), -1, null);
+                ls.Label("RimTuberRS_CustomHolidays".Translate());
                 Text.Font = GameFont.Tiny;
-                ls.Label("RimTuberRS_HolidayFormatHint".Translate(), -1, null);
+                ls.Label("RimTuberRS_HolidayFormatHint".Translate());
                 Text.Font = GameFont.Small;
 
                 // 添加新节日（月/日 + 名称）
@@ -455,7 +455,7 @@ namespace RimTuberRealSense
             }
 
             ls.GapLine();
-            ls.Label("RimTuberRS_Preview".Translate(), -1, null);
+            ls.Label("RimTuberRS_Preview".Translate());
             // Rebuilt every frame from the same method RimTuber calls, so it also shows nothing
             // while network API mode is off.
             string ctx = BuildExtraContext();
@@ -467,14 +467,14 @@ namespace RimTuberRealSense
             }
             else
             {
-                ls.Label("RimTuberRS_NoPreview".Translate(), -1, null);
+                ls.Label("RimTuberRS_NoPreview".Translate());
             }
 
             ls.GapLine();
             // The debug buttons appear only in RimWorld's developer mode.
             if (Prefs.DevMode)
             {
-                ls.Label($"<b>{"RimTuberRS_DebugTitle".Translate()}</b>", -1, null);
+                ls.Label($"<b>{"RimTuberRS_DebugTitle".Translate()}</b>");
                 Rect wRow = ls.GetRect(28);
                 if (Widgets.ButtonText(new Rect(wRow.x, wRow.y, 150, 24), "RimTuberRS_DebugFetchWeather".Translate()))
                 {
