@@ -90,8 +90,7 @@ namespace RimTuberRealSense
                 // A cache miss adds nothing, so the city name is never sent on its own.
                 if (!string.IsNullOrEmpty(weatherInfo))
                 {
-                    string weatherCity = RealSenseSettings.CityName;
-                    parts.Add(isCN ? $"{weatherCity}，{weatherInfo}" : $"{weatherCity}, {weatherInfo}");
+                    parts.Add(isCN ? $"{RealSenseSettings.CityName}，{weatherInfo}" : $"{RealSenseSettings.CityName}, {weatherInfo}");
                 }
             }
 
@@ -109,7 +108,7 @@ namespace RimTuberRealSense
             var now = DateTime.Now;
             string dow = isCN ? GetDayOfWeekCN(now.DayOfWeek) : now.DayOfWeek.ToString();
             string timeStr = now.ToString("HH:mm");
-            parts.Add(isCN ? $"{dow} {timeStr}" : $"{dow} {timeStr}");
+            parts.Add($"{dow} {timeStr}");
 
             // 4. 自定义节日（规则引擎，用户可在设置页编辑）
             if (RealSenseSettings.HolidaysEnabled)
@@ -136,9 +135,7 @@ namespace RimTuberRealSense
             }
 
             if (parts.Count == 0) return "";
-            string result = isCN ? "现实世界：" + string.Join("；", parts) : "Real world: " + string.Join("; ", parts);
-
-            return result;
+            return isCN ? "现实世界：" + string.Join("；", parts) : "Real world: " + string.Join("; ", parts);
         }
 
         private static string GetDayOfWeekCN(DayOfWeek dow)
@@ -323,7 +320,7 @@ namespace RimTuberRealSense
                         {
                             var list = new List<string>(lines);
                             list.RemoveAt(i);
-                            RealSenseSettings.CustomHolidays = string.Join("\n", list.ToArray());
+                            RealSenseSettings.CustomHolidays = string.Join("\n", list);
                             // The lines array is stale after a delete, so the loop stops and the
                             // new text is drawn on the next frame.
                             break;
