@@ -121,10 +121,10 @@ namespace RimTuberRealSense
             // 5. 节气
             if (RealSenseSettings.SolarTermsEnabled)
             {
-                string st = SolarTermCalculator.GetTodaySolarTerm(isCN);
-                if (!string.IsNullOrEmpty(st)) parts.Add(st);
-                string nextSt = SolarTermCalculator.GetNextSolarTerm(isCN);
-                if (!string.IsNullOrEmpty(nextSt)) parts.Add(nextSt);
+                string todayST = SolarTermCalculator.GetTodaySolarTerm(isCN);
+                if (!string.IsNullOrEmpty(todayST)) parts.Add(todayST);
+                string nextST = SolarTermCalculator.GetNextSolarTerm(isCN);
+                if (!string.IsNullOrEmpty(nextST)) parts.Add(nextST);
             }
 
             // 6. Steam 游戏记录
@@ -260,17 +260,17 @@ namespace RimTuberRealSense
                 Text.Font = GameFont.Small;
 
                 // 添加新节日（月/日 + 名称）
-                Rect nextAddRow = ls.GetRect(28);
-                float ax = nextAddRow.x;
-                float ay = nextAddRow.y;
+                Rect addRow = ls.GetRect(28);
+                float ax = addRow.x;
+                float ay = addRow.y;
                 holidayMonthStr = Widgets.TextField(new Rect(ax, ay, 36, 22), holidayMonthStr, 2);
-                float ax2 = ax + 38;
-                Widgets.Label(new Rect(ax2, ay + 4, 10f, 22f), "/");
-                float ax3 = ax2 + 12;
-                holidayDayStr = Widgets.TextField(new Rect(ax3, ay, 36, 22), holidayDayStr, 2);
-                float ax4 = ax3 + 40;
-                holidayNameInput = Widgets.TextField(new Rect(ax4, ay, 130, 22), holidayNameInput, 20);
-                if (Widgets.ButtonText(new Rect(ax4 + 136, ay, 60, 22), "RimTuberRS_Add".Translate()))
+                float slashX = ax + 38;
+                Widgets.Label(new Rect(slashX, ay + 4, 10f, 22f), "/");
+                float dayX = slashX + 12;
+                holidayDayStr = Widgets.TextField(new Rect(dayX, ay, 36, 22), holidayDayStr, 2);
+                float nameX = dayX + 40;
+                holidayNameInput = Widgets.TextField(new Rect(nameX, ay, 130, 22), holidayNameInput, 20);
+                if (Widgets.ButtonText(new Rect(nameX + 136, ay, 60, 22), "RimTuberRS_Add".Translate()))
                 {
                     // Month must be 1–12 and day 1–31 for every month, and a name is required.
                     // Writing the parsed ints drops leading zeros, so "03" and "08" become "3/8",
